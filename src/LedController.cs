@@ -34,7 +34,7 @@ public class LedController
         data.FuncInfo3 = 0x00000000;
         data.FuncInfo4 = 0x00000000;
         data.FuncInfo5 = 0x00000000;
-        for (int i = 0; i < 32; i++)
+        for (int i = 0; i < BufferBytesSize; i++)
         {
             BufferBytes[i] = 0;
         }
